@@ -1,0 +1,6 @@
+namespace JsonDataClass.Sync
+{
+    public class JsonPostingResponse : JsonResponse
+    {
+    }
+}
