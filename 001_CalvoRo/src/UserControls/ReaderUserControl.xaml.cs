@@ -1,7 +1,6 @@
 using CalvoRo.Helpers;
 using CalvoRo.Models;
 using CalvoRo.Services;
-using CalvoRo.Usb;
 using CalvoRo.ViewModels;
 using CalvoRo.Windows;
 using JsonDataClass;
@@ -9,7 +8,6 @@ using JsonDataClass.Sync;
 using MongoDB.Bson;
 using System;
 using System.ComponentModel;
-using System.IO.Ports;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Linq;
@@ -17,7 +15,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Timer = System.Timers.Timer;
 using System.Reflection.Metadata;
-using JsonDataClass.Devices;
 using System.Collections.Generic;
 
 namespace CalvoRo.UserControls

@@ -121,6 +121,11 @@ namespace CalvoRo.Windows
             _rfidSettingsManager.SaveSettings(_rfidSettings);
         }
 
+        private void ordersBtn_Click(object sender, RoutedEventArgs e)
+        {
+            Services.NavigationService.NavigateTo(new GARMENIX.OrdersWindow());
+        }
+
         private void restartMenuItem_Click(object sender, RoutedEventArgs e)
         {
             _viewModel.ReaderUserControl.RestartService();

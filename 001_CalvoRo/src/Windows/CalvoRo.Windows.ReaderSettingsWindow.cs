@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Windows.Media.Animation;
 using CalvoRo.Models;
-using MahApps.Metro.Controls.Dialogs;
 
 namespace CalvoRo.Windows
 {
