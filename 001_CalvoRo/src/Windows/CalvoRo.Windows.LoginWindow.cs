@@ -37,6 +37,11 @@ namespace CalvoRo.Windows
         /// </summary>
         private async void loginBtn_Click(object sender, RoutedEventArgs e)
         {
+            if (string.IsNullOrEmpty(_userSettings.ServerHost))
+            {
+                AlertHelper.ShowAlert("Enter the server's address in Server Settings first.");
+                return;
+            }
             SyncService.RestClient = new RestClient(new UriBuilder(_userSettings.ServerPort == 443 ? "https" : "http", _userSettings.ServerHost, _userSettings.ServerPort).Uri);
             loginBtn.IsEnabled = false;
             var resp = await SyncService.ApiLogin(usernameTxtBox.Text, passwordBox.Password);
