@@ -77,15 +77,7 @@ namespace CalvoRo.UserControls
                     return;
                 }
 
-                var posted = SyncService.UpdateItemSerialsMySql(syncSettings.ApiRoute, batch.Serials.Select(x => new MarkSoldSerialModel
-                {
-                    Epc = x.Epc,
-                    ItemMasterCode = x.ItemMasterCode,
-                    Remark = x.Remark,
-                    PosId = x.PosId,
-                    Qty = x.Qty,
-                    CreatedDate = x.CreatedDate
-                }).ToList(), userSettings.Token!);
+                var posted = SyncService.UpdateItemSerialsMySql(syncSettings.ApiRoute, batch.Serials.Select(x => new MarkSoldSerialModel(x)).ToList(), userSettings.Token!);
                 if (!posted.Success)
                 {
                     LogError($"Posting serials {startId} to {lastId} failed! " + posted.Message);
