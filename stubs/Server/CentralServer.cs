@@ -1,3 +1,4 @@
+// Stand-in for the central server that CalvoRo talks to through SyncService: the routes it answers.
 using JsonDataClass.Sync;
 using JsonDataClass.V2;
 using Microsoft.AspNetCore.Mvc;

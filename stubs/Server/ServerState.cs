@@ -1,3 +1,5 @@
+// Stand-in for the central server that CalvoRo talks to through SyncService: its data, loaded from
+// ServerData.json, and the answers computed from it.
 using System.Globalization;
 using System.Text.Json;
 using JsonDataClass.Sync;
