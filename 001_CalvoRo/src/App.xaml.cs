@@ -28,7 +28,7 @@ namespace CalvoRo
         {
             // Windows launches values under this per-user Run key at logon; opened writable so the
             // value can be set or deleted.
-            var key = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+            using var key = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
             // Unchecking when no value exists does nothing, because DeleteValue is told not to
             // throw.
             if (isChecked)

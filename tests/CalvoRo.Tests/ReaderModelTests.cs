@@ -8,10 +8,14 @@ namespace CalvoRo.Tests
 {
     /// <summary>
     /// Plays the reader over TCP on 127.0.0.1:5084, the port ReaderModel connects to; one line is
-    /// one read, "EPC ANTENNA RSSI COUNT".
+    /// one read, "EPC ANTENNA RSSI COUNT". ReaderModel writes the log that LogHelperTests reads,
+    /// so the two run one at a time.
     /// </summary>
+    [Collection(LogFile)]
     public class ReaderModelTests
     {
+        public const string LogFile = "Log file";
+
         static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
 
         static ReaderModel NewReader() => new ReaderModel("127.0.0.1")
@@ -62,6 +66,64 @@ namespace CalvoRo.Tests
                 peer.Close();
                 Assert.True(await dropped.Task.WaitAsync(Timeout));
                 Assert.False(reader.IsConnected);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public async Task APowerOffTheTableTakesTheNextLevelAndLaterAntennasAreStillSet()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 5084);
+            listener.Start();
+            try
+            {
+                var connected = new TaskCompletionSource<string>();
+                var reader = new ReaderModel("127.0.0.1")
+                {
+                    ReaderName = "1",
+                    AntennaList = new List<AntennaModel>
+                    {
+                        new AntennaModel { AntennaId = 1, IsEnabled = true, Power = 27.55m },
+                        new AntennaModel { AntennaId = 2, IsEnabled = true, Power = 27.5m }
+                    }
+                };
+                reader.ConnectStatus += name => connected.TrySetResult(name);
+
+                using var peer = await listener.AcceptTcpClientAsync().WaitAsync(Timeout);
+                await connected.Task.WaitAsync(Timeout);
+
+                // The stand-in's levels run from 1000 in steps of 10: 2760 is index 176.
+                Assert.Equal(176, reader.RfidReader.Config.Antennas[1].GetConfig().TransmitPowerIndex);
+                Assert.Equal(175, reader.RfidReader.Config.Antennas[2].GetConfig().TransmitPowerIndex);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public async Task ConnectReachesTheReaderOnTheGivenPort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                var port = (uint)((IPEndPoint)listener.LocalEndpoint).Port;
+                var accept = listener.AcceptTcpClientAsync();
+                // Nothing listens on 5084, so the constructor's connect fails. A Connect made while
+                // that attempt still runs is dropped, so it is made again until one takes.
+                var reader = NewReader();
+                for (var tries = 0; tries < 50 && !accept.IsCompleted; tries++)
+                {
+                    reader.Connect("127.0.0.1", port);
+                    await Task.WhenAny(accept, Task.Delay(200));
+                }
+
+                using var peer = await accept.WaitAsync(Timeout);
             }
             finally
             {

@@ -64,9 +64,8 @@ public class LogHelper
             using (FileStream oFileStream = new FileStream(sLogFormat, FileMode.Append))
             using (StreamWriter oStreamWriter = new StreamWriter(oFileStream))
             {
-                // An exception that was never thrown has no stack trace, so only the timestamp is
-                // written.
-                oStreamWriter.WriteLine(DateTime.Now.ToString() + ": " + ex.StackTrace);
+                // The exception's type, message and stack trace, with those of its inner exceptions.
+                oStreamWriter.WriteLine(DateTime.Now.ToString() + ": " + ex);
             }
 
         }

@@ -151,7 +151,7 @@ namespace CalvoRo.Models
             {
                 // A new RFIDReader is created on every connect. Events are wired to that instance
                 // only after the connect succeeds.
-                RfidReader = new RFIDReader(connection.Ip, 5084, 0);
+                RfidReader = new RFIDReader(connection.Ip, connection.Port, 0);
                 try
                 {
                     RfidReader.Connect();
@@ -278,9 +278,9 @@ namespace CalvoRo.Models
                     }
                     else if (connectEventArgs.Result.ToString().Equals("Disconnect Succeed"))
                     {
-                        // Reconnects to the host of the reader just released. The connect result
-                        // then comes back through this same handler.
-                        Connect(RfidReader.HostName);
+                        // Reconnects to the host and port of the reader just released. The connect
+                        // result then comes back through this same handler.
+                        Connect(RfidReader.HostName, RfidReader.Port);
                     }
                     else if (connectEventArgs.Result.ToString().Equals("Force-Disconnect Succeed"))
                     {
@@ -319,13 +319,14 @@ namespace CalvoRo.Models
                             RfidReader.ReaderCapabilities.TransmitPowerLevelValues.LastOrDefault();
                         // Power is scaled by 100 to match TransmitPowerLevelValues and capped at
                         // the last entry. For example, a Power of 27.5 becomes 2750. The index is
-                        // then found by an exact match on the scaled value.
+                        // that of the first level at or above the scaled value, so a power between
+                        // two levels takes the higher one and a power below the table the lowest.
                         var antennaPower = antenna.Power * 100 > maxTransmitPower
                             ? (decimal) maxTransmitPower
                             : antenna.Power * 100;
                         var antennaPowerIndex =
                             Array.FindIndex(RfidReader.ReaderCapabilities.TransmitPowerLevelValues,
-                                x => x == antennaPower);
+                                x => x >= antennaPower);
 
                         //setup antenna config
                         antennaConfig.TransmitPowerIndex = (ushort) antennaPowerIndex;
@@ -339,11 +340,13 @@ namespace CalvoRo.Models
                     }
                 }
             }
-            catch (OperationFailureException)
+            catch (OperationFailureException e)
             {
+                LogHelper.LogWrite("Configure Antennas Error: " + e.Message);
             }
-            catch (InvalidUsageException)
+            catch (InvalidUsageException e)
             {
+                LogHelper.LogWrite("Configure Antennas Error: " + e.Message);
             }
             catch (Exception e)
             {
@@ -371,7 +374,7 @@ namespace CalvoRo.Models
         ///     Connect component ui event
         /// </summary>
         /// <param name="ip"></param>
-        public void Connect(string ip)
+        public void Connect(string ip, uint port = 5084)
         {
             try
             {
@@ -379,7 +382,8 @@ namespace CalvoRo.Models
                 connectBackgroundWorker.RunWorkerAsync(new JsonConnect
                 {
                     Type = "Connect",
-                    Ip = ip
+                    Ip = ip,
+                    Port = port
                 });
             }
             catch (Exception)
@@ -409,9 +413,11 @@ namespace CalvoRo.Models
             }
             catch (OperationFailureException ex)
             {
+                LogHelper.LogWrite("Start Rfid Read Error: " + ex.Message);
             }
             catch (InvalidUsageException ex)
             {
+                LogHelper.LogWrite("Start Rfid Read Error: " + ex.Message);
             }
             catch (Exception ex)
             {
@@ -594,12 +600,13 @@ namespace CalvoRo.Models
         }
 
         /// <summary>
-        /// Argument passed to the connect worker. Ip is read only by the Connect branch.
+        /// Argument passed to the connect worker. Ip and Port are read only by the Connect branch.
         /// </summary>
         private class JsonConnect
         {
             public string Type { get; set; }
             public string Ip { get; set; }
+            public uint Port { get; set; }
         }
     }
 }

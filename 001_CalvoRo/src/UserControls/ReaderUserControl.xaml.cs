@@ -100,8 +100,9 @@ namespace CalvoRo.UserControls
                 bgw.DoWork += UploadBackgroundWorker_DoWork;
                 // This takes a snapshot of tags that passed the antenna filters and are not yet
                 // posted. A tag stays postable until a successful post clears the flag, so it can
-                // appear in more than one snapshot.
-                var postList = _viewModel.TagList.Where(x => x.IsPostable).ToList();
+                // appear in more than one snapshot. It is taken on the UI thread, which adds the
+                // tags, so the list is not changed while it is read.
+                var postList = Dispatcher.Invoke(() => _viewModel.TagList.Where(x => x.IsPostable).ToList());
                 if (postList != null && postList.Count > 0)
                 {
                     if (LastQueue.Count == 0)
@@ -138,7 +139,7 @@ namespace CalvoRo.UserControls
                     foreach (var tag in tags)
                     {
                         Log("Data Posted: " + tag.EPC);
-                        var oldTag = _viewModel.TagList.FirstOrDefault(x => x.EPC == tag.EPC);
+                        var oldTag = Dispatcher.Invoke(() => _viewModel.TagList.FirstOrDefault(x => x.EPC == tag.EPC));
                         if (oldTag != null)
                         {
                             oldTag.PostedDate = DateTime.Now;
@@ -153,14 +154,24 @@ namespace CalvoRo.UserControls
                 }
                 // The in-flight batch is cleared whether the post succeeded or failed. This lets
                 // the next timer tick start a fresh upload. Failed tags keep IsPostable and are
-                // picked up again.
-                LastQueue.Clear();
-                if (PostQueue.Count > 0)
+                // picked up again. This takes the timer's lock, so a tick cannot start a second
+                // upload between the clear and the chained batch.
+                lock (_viewModel.TagList)
                 {
-                    LastQueue = PostQueue.Dequeue();
-                    BackgroundWorker bgw = new BackgroundWorker();
-                    bgw.DoWork += UploadBackgroundWorker_DoWork;
-                    bgw.RunWorkerAsync(LastQueue);
+                    LastQueue.Clear();
+                    if (PostQueue.Count > 0)
+                    {
+                        // A queued snapshot can hold tags posted since it was taken, so it is
+                        // filtered again. An empty one is not started, as an empty LastQueue
+                        // means that no upload is in flight.
+                        LastQueue = PostQueue.Dequeue().Where(x => x.IsPostable).ToList();
+                        if (LastQueue.Count > 0)
+                        {
+                            BackgroundWorker bgw = new BackgroundWorker();
+                            bgw.DoWork += UploadBackgroundWorker_DoWork;
+                            bgw.RunWorkerAsync(LastQueue);
+                        }
+                    }
                 }
             }
             else
@@ -270,8 +281,9 @@ namespace CalvoRo.UserControls
         }
 
         /// <summary>
-        /// The reader is found by ReaderName equal to the reported model. The tree is refreshed so
-        /// the new connection state shows.
+        /// The reader is found by ReaderName equal to the reported model among the connected
+        /// readers, since names repeat across stations and the reporting reader has already marked
+        /// itself connected. The tree is refreshed so the new connection state shows.
         /// </summary>
         private void ReaderModel_ConnectStatus(string model)
         {
@@ -279,7 +291,7 @@ namespace CalvoRo.UserControls
             {
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    var reader = _viewModel.StationList.SelectMany(x => x.ReaderList).FirstOrDefault(r => r.ReaderName == model);
+                    var reader = _viewModel.StationList.SelectMany(x => x.ReaderList).FirstOrDefault(r => r.ReaderName == model && r.IsConnected);
                     if (reader != null)
                     {
                         reader.IsConnected = true;
@@ -312,9 +324,9 @@ namespace CalvoRo.UserControls
             {
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    // The tag's reader is looked up by name and its antenna by number. Only reads
-                    // from a known antenna are filtered and listed.
-                    var readerAnt = _viewModel.StationList.SelectMany(x => x.ReaderList).FirstOrDefault(x => x.ReaderName == tag.READER).AntennaList.FirstOrDefault(x => x.AntennaId == tag.ANTENNA);
+                    // The tag's reader is looked up by name and station, and its antenna by number.
+                    // Only reads from a known reader and antenna are filtered and listed.
+                    var readerAnt = _viewModel.StationList.SelectMany(x => x.ReaderList).FirstOrDefault(x => x.ReaderName == tag.READER && x.Station == tag.STATION)?.AntennaList.FirstOrDefault(x => x.AntennaId == tag.ANTENNA);
                     if (readerAnt != null)
                     {
                         var append = true;
@@ -560,6 +572,11 @@ namespace CalvoRo.UserControls
 
         public void Close()
         {
+            // The timers are stopped first, so the connection timer does not rebuild the readers
+            // disconnected here.
+            postTimer.Stop();
+            connectionTimer.Stop();
+            clearTimer.Stop();
             List<ReaderModel> readers = [.. _viewModel.StationList.SelectMany(x => x.ReaderList)];
             foreach (var reader in readers)
             {
@@ -620,6 +637,8 @@ namespace CalvoRo.UserControls
             if (_viewModel.StationList.Count > 0)
             {
                 totalConnected = _viewModel.StationList.SelectMany(x => x.ReaderList).Where(r => r.IsConnected).Count();
+                // Drops reported since the last restart are not counted toward this one.
+                disconnectCount = 0;
                 if (totalConnected == 0)
                 {
                     Application.Current.Dispatcher.Invoke(new Action(() =>

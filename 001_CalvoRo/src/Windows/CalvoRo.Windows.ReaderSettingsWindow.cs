@@ -44,8 +44,8 @@ namespace CalvoRo.Windows
                 this.connectBtn.Content = "Connect";
                 return;
             };
-            // Only the address text is passed; the port box value is not read here.
-            rfidReader.Connect(ipTxtBox.Text);
+            // An empty port box keeps the reader's current port.
+            rfidReader.Connect(ipTxtBox.Text, (uint)(portIntegerUpDown.Value ?? (int)rfidReader.RfidReader.Port));
             this.Close();
         }
 

@@ -1,6 +1,7 @@
 using System.CodeDom.Compiler;
 using System.Windows;
 using System.Windows.Input;
+using CalvoRo.Helpers;
 using CalvoRo.Models;
 
 namespace CalvoRo.Windows
@@ -65,15 +66,16 @@ namespace CalvoRo.Windows
             System.UriBuilder url = null;
             if(!string.IsNullOrEmpty(server))
             {
-                // UriBuilder assumes http when no scheme is given, so "example.org" gets port 80.
+                // UriBuilder assumes http when no scheme is given, so "example.org" gets port 80,
+                // "https://example.org" 443 and "127.0.0.1:5000" 5000.
                 url = new System.UriBuilder(server);
                 if(string.IsNullOrEmpty(port))
                 {
-                    if(url.Scheme.Equals("https")) portNo = 443;
-                    else portNo = 80;
-                }else
+                    portNo = url.Port;
+                }else if(!int.TryParse(port, out portNo))
                 {
-                    portNo = int.Parse(port);
+                    AlertHelper.ShowAlert("The port must be a number.");
+                    return;
                 }
 
             }

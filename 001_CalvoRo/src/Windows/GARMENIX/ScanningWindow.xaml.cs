@@ -78,8 +78,8 @@ namespace CalvoRo.Windows.GARMENIX
             serverConnectionTimer.Elapsed += ServerConnectionTimer_Elapsed;
             serverConnectionTimer.AutoReset = true;
 
-            // ClearData resets the screen and loads the serials before any tag is handled. Until
-            // its fetch returns, Serials is null.
+            // ClearData resets the screen and loads the serials. Until its fetch returns, Serials
+            // is null and pallet tags are passed over.
             ClearData();
 
             GetReader();
@@ -128,10 +128,10 @@ namespace CalvoRo.Windows.GARMENIX
         {
             rfidConnectionTimer.Stop();
 
-            // Only the first station and the first reader on it are used. If the call fails or
-            // returns no stations, readerModel stays null.
+            // Only the first station and the first reader on it are used. If the call fails,
+            // returns no stations or a first station without readers, readerModel stays null.
             RfidStationResp resp = SyncService.GetRfidStations(_userSettings.Username);
-            if (resp.Success && resp.Stations.Count > 0)
+            if (resp.Success && resp.Stations.Count > 0 && resp.Stations[0].ReaderList.Count > 0)
             {
                 RFIDReadersConfig reader = resp.Stations.FirstOrDefault().ReaderList.FirstOrDefault();
 
@@ -198,7 +198,7 @@ namespace CalvoRo.Windows.GARMENIX
                             // 2018 are treated as vehicles. Any other tag is dropped.
                             if (tag.EPC.StartsWith("FFFF") || tag.EPC.StartsWith("FFAA"))
                             {
-                                if (!IsPicked)
+                                if (!IsPicked && Serials != null)
                                 {
                                     // A tag matches a pallet only if that pallet is not yet issued
                                     // and the tag is its own EPC or one of its child EPCs.
@@ -358,8 +358,8 @@ namespace CalvoRo.Windows.GARMENIX
                 var request = (HttpWebRequest)WebRequest.Create(url);
                 request.KeepAlive = false;
                 request.Timeout = timeoutMs;
-                // Only a response that succeeds turns the indicator green. Nothing in this method
-                // turns it red again after a failure.
+                // Only a response that succeeds turns the indicator green; a failure turns it
+                // red.
                 using (var response = (HttpWebResponse)request.GetResponse())
                     
                     Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -372,6 +372,11 @@ namespace CalvoRo.Windows.GARMENIX
             }
             catch (Exception ex)
             {
+                Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    ServerStatusBorder.Background = Brushes.Red;
+                    server_TextBlock.Text = "Disconnected";
+                }));
                 return false;
             }
         }
@@ -386,8 +391,8 @@ namespace CalvoRo.Windows.GARMENIX
         {
             // Only TagRead is unsubscribed here. The status handlers stay attached to the old
             // model.
-            readerModel.TagRead -= Reader_TagRead;
-            readerModel.ForceDisconnect();
+            readerModel?.TagRead -= Reader_TagRead;
+            readerModel?.ForceDisconnect();
             GetReader();
         }
         private void pick_Button_Click(object sender, RoutedEventArgs e)
@@ -442,9 +447,9 @@ namespace CalvoRo.Windows.GARMENIX
         }
         private void clear_Button_Click(object sender, RoutedEventArgs e)
         {
-            readerModel.StopRfidReading();
+            readerModel?.StopRfidReading();
             ClearData();
-            readerModel.StartRfidReading();
+            readerModel?.StartRfidReading();
         }
         private void cancel_Button_Click(object sender, RoutedEventArgs e)
         {
@@ -452,6 +457,9 @@ namespace CalvoRo.Windows.GARMENIX
         }
         private void readerStatus_Btn_Click(object sender, RoutedEventArgs e)
         {
+            // Without a reader there are no antennas to set.
+            if (readerModel == null)
+                return;
             AntennaSettingsWindow antennaSettingsWindow = new AntennaSettingsWindow(readerModel.AntennaList, readerModel.ReaderName);
             antennaSettingsWindow.ShowDialog();
             // The new antenna list is applied only when ApplyGroup is false.
@@ -484,7 +492,7 @@ namespace CalvoRo.Windows.GARMENIX
                 { }
 
 
-                if (readerModel.IsConnected)
+                if (readerModel?.IsConnected == true)
                 {
                     readerModel.ForceDisconnect();
                 }
@@ -506,7 +514,7 @@ namespace CalvoRo.Windows.GARMENIX
                     string fileName = "alarm.wav";
                     // The sound is loaded from an embedded resource under the assembly's Sounds
                     // folder.
-                    var stream = assembly.GetManifestResourceStream($@"{assembly.GetName().Name}.Sounds.{fileName}");
+                    using var stream = assembly.GetManifestResourceStream($@"{assembly.GetName().Name}.Sounds.{fileName}");
 
                     using (var player = this.player = new System.Media.SoundPlayer(stream))
                     {
@@ -585,7 +593,7 @@ namespace CalvoRo.Windows.GARMENIX
         /// </summary>
         public new void Close()
         {
-            if (readerModel.IsConnected)
+            if (readerModel?.IsConnected == true)
             {
                 readerModel.ForceDisconnect();
             }
