@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows.Threading;
 using CalvoRo.Helpers;
 using Symbol.RFID3;
-using static CalvoRo.Models.ReaderModel;
 using Config = Symbol.RFID3.Antennas.Config;
 using System.Text.Json;
 

@@ -1,14 +1,8 @@
 using System;
-using System.CodeDom.Compiler;
 using System.ComponentModel;
-using System.Diagnostics.CodeAnalysis;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Markup;
-using System.Windows.Media.Animation;
-using System.Windows.Navigation;
 using System.Windows.Threading;
 using Hardcodet.Wpf.TaskbarNotification;
 using CalvoRo.Models;

@@ -1,11 +1,6 @@
 using System;
-using System.CodeDom.Compiler;
-using System.Diagnostics.CodeAnalysis;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Markup;
-using System.Windows.Media.Animation;
 using CalvoRo.Models;
 
 namespace CalvoRo.Windows
