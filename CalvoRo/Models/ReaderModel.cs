@@ -321,7 +321,7 @@ namespace CalvoRo.Models
                         // that of the first level at or above the scaled value, so a power between
                         // two levels takes the higher one and a power below the table the lowest.
                         var antennaPower = antenna.Power * 100 > maxTransmitPower
-                            ? (decimal) maxTransmitPower
+                            ? maxTransmitPower
                             : antenna.Power * 100;
                         var antennaPowerIndex =
                             Array.FindIndex(RfidReader.ReaderCapabilities.TransmitPowerLevelValues,
@@ -477,7 +477,7 @@ namespace CalvoRo.Models
                                 READER = ReaderName,
                                 ANTENNA = tag.AntennaID,
                                 COUNT = tag.TagSeenCount,
-                                FirtSeen = DateTime.Now,
+                                FirstSeen = DateTime.Now,
                                 SeenTime = DateTime.Now,
                                 STATION = Station
                             });

@@ -78,7 +78,7 @@ public class TagModel : INotifyPropertyChanged
     /// <summary>
     /// Set once, on the first sighting, and never updated afterwards.
     /// </summary>
-    public DateTime FirtSeen { get; set; }
+    public DateTime FirstSeen { get; set; }
 
     public event PropertyChangedEventHandler PropertyChanged;
 

@@ -37,7 +37,7 @@ namespace CalvoRo.Windows.GARMENIX
         int count = 0;
         List<string> VehicleEpc = new List<string>();
         System.Media.SoundPlayer player;
-        Thread t;
+        Thread alarmThread;
         ScanningViewModel _viewModel;
 
         /// <summary>
@@ -86,8 +86,8 @@ namespace CalvoRo.Windows.GARMENIX
 
             // The alarm loop runs on its own thread for the life of the window. It only stops when
             // IsClosing is set.
-            t = new Thread(() => PlayAlarm(SoundPlayed));
-            t.Start();
+            alarmThread = new Thread(() => PlayAlarm(SoundPlayed));
+            alarmThread.Start();
 
             serverConnectionTimer.Start();
         }
@@ -486,7 +486,7 @@ namespace CalvoRo.Windows.GARMENIX
                 player.Stop();
                 try
                 {
-                    t.Interrupt();
+                    alarmThread.Interrupt();
                 }
                 catch (Exception ex)
                 { }
